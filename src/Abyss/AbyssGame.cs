@@ -1,7 +1,6 @@
 using System;
 using IrrlichtNETCP;
 using Common;
-using Common.Weapon;
 using System.Xml;
 using Common.Menu;
 using System.Windows;
@@ -77,7 +76,7 @@ namespace Abyss
                 {
                     case "1":
                         // Fullscreen at the desktop size, read through WPF SystemParameters.
-                        device = new IrrlichtDevice(driverType, new Dimension2D((int)SystemParameters.PrimaryScreenWidth, (int) SystemParameters.PrimaryScreenHeight), 32, true, true, true, true);
+                        device = new IrrlichtDevice(driverType, DesktopSize(), 32, true, true, true, true);
                         break;
                     case "2":
                         device = new IrrlichtDevice(driverType, new Dimension2D(640,480), 32, false, true, true, true);    
@@ -334,6 +333,15 @@ namespace Abyss
                 device.Dispose();
             }
 
+        }
+
+        /// <summary>
+        /// The desktop size, read through WPF SystemParameters. Kept out of Main, since a runtime
+        /// without WPF refuses every method that names it.
+        /// </summary>
+        static private Dimension2D DesktopSize()
+        {
+            return new Dimension2D((int)SystemParameters.PrimaryScreenWidth, (int)SystemParameters.PrimaryScreenHeight);
         }
 
         static private void OnTimerEvent(Object source, ElapsedEventArgs e)

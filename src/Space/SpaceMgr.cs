@@ -57,7 +57,7 @@ namespace Space
                 if (mapSize.Width % 2 == 0) mapSize.Width += 1;
                 if (mapSize.Height % 2 == 0) mapSize.Height += 1;
                 
-                Common.BorderMgr borderMgr = new BorderMgr(mapSize);
+                Space.BorderMgr borderMgr = new BorderMgr(mapSize);
 
                 Common.ComObj.debugger.PrintDebugMsg("Map: Size=" + mapSize.Width.ToString() + "x" + mapSize.Height.ToString(), 2);
 

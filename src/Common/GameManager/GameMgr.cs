@@ -227,7 +227,7 @@ namespace Common.GameManager
 
                         #region spawn enemy base stations
 
-                        EnemyBaseStation eBS0 = shipMgr.CreateEnemyBaseStation(new Vector3D(15, -430, 0), 100, 20);
+                        eBS0 = shipMgr.CreateEnemyBaseStation(new Vector3D(15, -430, 0), 100, 20);
                         eBS0 = shipMgr.CreateEnemyBaseStation(new Vector3D(-20, -400, 0), 100, 20);
                         eBS0 = shipMgr.CreateEnemyBaseStation(new Vector3D(-25, -130, 0), 100, 20);
                         eBS0 = shipMgr.CreateEnemyBaseStation(new Vector3D(25, -130, 0), 100, 20);
