@@ -178,6 +178,8 @@ namespace Ships
 				ComObj.debugger.PrintDebugMsg("New projectile was created (Index " + (projectiles.Count-1) + ")", 3);
 			}
 
+			// A reused projectile takes the gun's current damage, which power-ups may have raised
+			tempProjectile.Damage = this.damage;
 			// Rotate it like the rotation of the gun at the time of fireing ...
 			tempProjectile.Rotation = new Vector3D(0,0,angle-90);
 			tempProjectile.Position = sourcePos;
