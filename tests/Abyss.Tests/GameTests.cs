@@ -117,10 +117,17 @@ namespace Abyss.Tests
             {
                 world.Start(1, 0, -290, 180);
                 Ship station = world.ShipAt(0, -400);
-                world.Keys.Type("+SpaceKey");
+                world.Keys.Type("SpaceKey");
                 world.RunUntil(() => station.Shield < 100);
                 Assert.Equal(95, station.Shield);
                 Assert.Equal(150, station.HealthPoints);
+
+                // The next shot reuses the first projectile, with the upgraded damage.
+                ComObj.powerUpMgr.CreatePowerUp(new Vector3D(0, -290, 2), PowerUpType.LaserGunDamage);
+                world.Frame();
+                world.Keys.Type("SpaceKey");
+                world.RunUntil(() => station.Shield < 95);
+                Assert.Equal(85, station.Shield);
             }
             using (World world = new World())
             {

@@ -59,24 +59,6 @@ namespace Abyss.Tests
         }
 
         [Fact]
-        public void LaserDamageUpgradeReachesReusedShots()
-        {
-            using (World world = new World())
-            {
-                world.Start(1, 0, -290, 180);
-                Ship station = world.ShipAt(0, -400);
-                world.Keys.Type("SpaceKey");
-                world.RunUntil(() => station.Shield == 95);
-
-                ComObj.powerUpMgr.CreatePowerUp(new Vector3D(0, -290, 2), PowerUpType.LaserGunDamage);
-                world.Frame();
-                world.Keys.Type("SpaceKey");
-                world.RunUntil(() => station.Shield < 95);
-                Assert.Equal(85, station.Shield);
-            }
-        }
-
-        [Fact]
         public void StationsDropOnlyTypesWithAChanceRange()
         {
             using (World world = new World())
