@@ -297,6 +297,9 @@ namespace Abyss
                 
                 while (device.Run())
                 {
+                    // the timers' events run here, between frames
+                    Common.ComObj.timerEvents.RunQueued();
+
                     if (device.WindowActive)
                     {
                         device.VideoDriver.BeginScene(true, true, new Color(255, 0, 0, 0));

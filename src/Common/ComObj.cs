@@ -42,5 +42,7 @@ namespace Common
 		internal static MainMenu mainMenu;
 		internal static PlayerShip playerShip;
 		internal static HeadUpDisplay hud;
+		// Where the timers' events wait for the main cycle
+		internal static TimerEvents timerEvents = new TimerEvents();
 	}
 }

@@ -58,6 +58,14 @@ namespace Common
             return nSurface.Equals(node);
         }
 
+        /// <summary>
+        /// Takes the surface's node out of the scene, for a surface that is not used again.
+        /// </summary>
+        public void Remove()
+        {
+            nSurface.Remove();
+        }
+
         #endregion
     }
 }

@@ -78,6 +78,9 @@ namespace IrrlichtNETCP
                 child.Parent = null;
         }
 
+        /// <summary>Takes the node out of the scene.</summary>
+        public void Remove() { Parent = null; }
+
         public void AddAnimator(Animator animator) { animators.Add(animator); }
 
         public void RemoveAnimators() { animators.Clear(); }

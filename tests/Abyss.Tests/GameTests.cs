@@ -1,5 +1,8 @@
 using System;
+using System.Reflection;
+using System.Threading;
 using Common;
+using Common.Effects;
 using Common.PowerUps;
 using IrrlichtNETCP;
 using Ships;
@@ -128,6 +131,16 @@ namespace Abyss.Tests
                 world.Keys.Type("SpaceKey");
                 world.RunUntil(() => station.Shield < 95);
                 Assert.Equal(85, station.Shield);
+
+                // A hit's explosion changes the scene only between frames, and leaves it once faded.
+                LaserExplosion explosion = new LaserExplosion(new Vector3D(0, -390, 0));
+                SceneNode particles = (SceneNode)typeof(Explosion).GetField("nPS", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(explosion);
+                Thread.Sleep(200);
+                world.Frame();
+                Thread.Sleep(3200);
+                Assert.True(particles.Visible);
+                world.Frame();
+                Assert.Null(particles.Parent);
             }
             using (World world = new World())
             {

@@ -78,6 +78,7 @@ namespace Abyss.Tests
         public void Frame()
         {
             ComObj.device.Run();
+            ComObj.timerEvents.RunQueued();
             ComObj.device.VideoDriver.BeginScene(true, true, new Color(255, 0, 0, 0));
             ComObj.device.SceneManager.DrawAll();
             if (ComObj.menuScene.Visible)

@@ -56,9 +56,11 @@ namespace Common.Effects
 			
 			//timer stuff
 			this.TTL = TTL;
-			// System.Timers.Timer raises Elapsed on a pool thread, not the render thread, so the
-			// handler touches the scene node from another thread.
+			// Elapsed is raised on a pool thread and handed to the main cycle, which runs the
+			// handler between frames. One tick a phase, so no later tick of phase 1 waits there.
 			timer = new Timer(TTL);
+			timer.SynchronizingObject = ComObj.timerEvents;
+			timer.AutoReset = false;
 			timer.Elapsed += new ElapsedEventHandler(this.OnTimerEvent);
 			timer.Enabled = true;
 		}
@@ -73,6 +75,7 @@ namespace Common.Effects
 			{
 				phase2 = true; //turn it on
 				timer.Interval = 3000; //3 seconds to fade out
+				timer.Enabled = true;
 				// A zero-rate emitter replaces the old one, so live particles keep fading while no
 				// new ones spawn.
 				SetEmitter(new Box3D(), new Vector3D(), 0, 0, new Color(0, 0, 0, 0), new Color(0, 0, 0, 0), 0, 0); //interrupt the emitter, fadeout
@@ -113,7 +116,7 @@ namespace Common.Effects
 		}
 
 		/// <summary>
-		/// Removes the particles and stops the timer.
+		/// Removes the particles and their node from the scene and stops the timer.
 		/// </summary>
 		public void Dispose()
 		{
@@ -123,6 +126,7 @@ namespace Common.Effects
 				// nPS is null and the catch swallows the resulting exception.
 				nPS.RemoveAll();
 				nPS.Visible = false;
+				nPS.Remove();
 				timer.Dispose();
 			}
 			catch

@@ -15,7 +15,7 @@ namespace Common.PowerUps
         private bool isAlive = true;
 
         /// <summary>
-        /// System.Timers fires on a thread-pool thread, so Kill can run alongside the game loop.
+        /// System.Timers fires on a thread-pool thread; the main cycle runs Kill between frames.
         /// </summary>
         private Timer timer = new Timer();
 
@@ -23,6 +23,7 @@ namespace Common.PowerUps
             : base(size, id, texturePath, PowerUpPos, name)
         {
             powUpType = type;
+            timer.SynchronizingObject = ComObj.timerEvents;
             timer.Elapsed += new ElapsedEventHandler(OnTimerEvent);
         }
 

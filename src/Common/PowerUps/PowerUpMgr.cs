@@ -16,6 +16,8 @@ namespace Common.PowerUps
         const byte POWERUPS_COUNT = 7;
 
         private double aliveTime;
+        // One generator for all rolls: new ones made in the same clock tick roll alike
+        private static Random random = new Random();
         private ArrayList powerUps = new ArrayList(1);
 
         /// <summary>
@@ -43,8 +45,6 @@ namespace Common.PowerUps
         {
             // crate power up
 
-            Random random = new Random();           
-               
                 // Random.Next excludes the upper bound. With the default 1 this always returns 1;
                 // with n it hits about once in n-1 calls.
                 if (random.Next(1, chanceForPU) == 1)           
@@ -183,8 +183,9 @@ namespace Common.PowerUps
                  { 
                      // if not alive
 
-                     // remove it
+                     // remove it, and its node from the scene
                      
+                     pUp.Remove();
                      powerUps.Remove(pUp); 
                      // Leaves the loop because changing the list breaks enumeration, so at most
                      // one dead power-up is removed per call.
