@@ -20,8 +20,8 @@ namespace Ships
 		/// </summary>
 		private bool isAlive = true;
 		/// <summary>
-		/// System.Timers fires Elapsed on a thread-pool thread, so Kill can run outside the render
-		/// loop.
+		/// System.Timers fires Elapsed on a thread-pool thread; the main cycle runs Kill between
+		/// frames.
 		/// </summary>
 		private System.Timers.Timer timer = new System.Timers.Timer();
 		
@@ -31,6 +31,7 @@ namespace Ships
 			this.damage = damage;
 
 			//	This is the method to run when the timer is raised.
+			timer.SynchronizingObject = ComObj.timerEvents;
 			timer.Elapsed+=new ElapsedEventHandler(OnTimerEvent);
 		}
 
@@ -60,6 +61,8 @@ namespace Ships
 		{
 			isAlive = true;
 			timer.Interval = interval;
+			// The animator of an earlier flight would hold the node at its end point
+			nSurface.RemoveAnimators();
 			nSurface.AddAnimator(anim);
 			nSurface.Visible = true;
 			timer.Enabled = true;
@@ -134,6 +137,7 @@ namespace Ships
 			// The cooldown timer re-enables firing once and then disables itself, so each shot
 			// restarts one cooldown.
 			timer = new System.Timers.Timer(coolDown);
+			timer.SynchronizingObject = ComObj.timerEvents;
 			timer.Elapsed+=new ElapsedEventHandler(OnTimerEvent);
 
 		}

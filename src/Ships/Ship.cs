@@ -182,8 +182,8 @@ namespace Ships
         }
 
         /// <summary>
-        /// Pushes against the current heading. Heading stays the same, so a push larger than the
-        /// speed flips the vector, but only its length is kept.
+        /// Pushes against the current heading. Heading stays the same; a push larger than the speed
+        /// stops the ship.
         /// </summary>
         public void SlowDown(float slowDownBy)
         {
@@ -191,6 +191,9 @@ namespace Ships
             {
                 if (speed > 0)
                 {
+                    if (slowDownBy > speed)
+                        slowDownBy = speed;
+
                     // it's impossible to calc the vector while speed=0;
                     Vector2D speedVector_old = new Vector2D((float)Math.Cos(flightDirection) * speed,
                             (float)Math.Sin(flightDirection) * speed);
@@ -216,11 +219,11 @@ namespace Ships
             {
                 healthPoints = value;
 
-                // Health is capped at 100, and KillShip runs each time it is set to 0 or less.
+                // Health is capped at 100, and KillShip runs when a living ship's is set to 0 or less.
                 if (healthPoints > 100)
                     healthPoints = 100;      
 
-                if (healthPoints <= 0)
+                if (healthPoints <= 0 && isAlive)
                 {
                     KillShip();
                 }

@@ -110,6 +110,11 @@ namespace Abyss.Tests
 
                 world.Keys.Type("+DownKey");
                 world.RunUntil(() => ship.Speed == 0);
+
+                // Braking harder than the speed stops the ship.
+                ship.IncSpeed(1);
+                ship.SlowDown(3);
+                Assert.Equal(0, ship.Speed);
             }
         }
 

@@ -30,6 +30,10 @@ namespace Abyss.Tests
                 station.TakeDamage(1);
                 Assert.Null(world.ShipAt(0, 130));
                 Assert.Equal(9, ComObj.shipMgr.Enemies);
+
+                // A destroyed station dies once.
+                station.TakeDamage(1);
+                Assert.Equal(9, ComObj.shipMgr.Enemies);
             }
         }
 
