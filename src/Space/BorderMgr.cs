@@ -42,11 +42,11 @@ namespace Space
 			for(int iterator=0; iterator <= mapSize.Height-1; iterator++)
 			{
 				// x = -(Width*37) - 18, the left edge of the field minus half a tile thickness;
-				// the tile y uses integer division, e.g. Height=5 gives offsets -2..2 times 74.
+				// the tiles are centred, e.g. Height=5 gives offsets -2..2 times 74, Height=4 -1.5..1.5.
 				leftBorder[iterator] = new Surface(borderSize, 1, "gfx/environment/border0.png", new Vector3D((float)Math.Floor(-(mapSize.Width * 37) - (borderSize.Width / 2)), 
-					74 * (iterator - (mapSize.Height-1)/2), 2), "border");
+					74 * (iterator - (mapSize.Height-1)/2f), 2), "border");
 				rightBorder[iterator] = new Surface(borderSize, 1, "gfx/environment/border0.png", new Vector3D((float)Math.Floor(mapSize.Width * 37 + (borderSize.Width / 2)), 
-					74 * (iterator - (mapSize.Height-1)/2), 2), "border");
+					74 * (iterator - (mapSize.Height-1)/2f), 2), "border");
 				// Rotate the right-side
 				rightBorder[iterator].Rotation = new Vector3D(0, 0, 180);
 			}
@@ -58,12 +58,12 @@ namespace Space
 			// runs along x.
 			for(int iterator=0; iterator <= mapSize.Width-1; iterator++)
 			{
-				topBorder[iterator] = new Surface(borderSize, 1, "gfx/environment/border0.png", new Vector3D(74 * (iterator - (mapSize.Width-1)/2), 
+				topBorder[iterator] = new Surface(borderSize, 1, "gfx/environment/border0.png", new Vector3D(74 * (iterator - (mapSize.Width-1)/2f), 
 					(float)Math.Floor(mapSize.Height * 37 + (borderSize.Width / 2)), 2), "border");
 				topBorder[iterator].Rotation = new Vector3D(0, 0, 270);
 				
 				
-				bottomBorder[iterator] = new Surface(borderSize, 1, "gfx/environment/border0.png", new Vector3D(74 * (iterator - (mapSize.Width-1)/2), 
+				bottomBorder[iterator] = new Surface(borderSize, 1, "gfx/environment/border0.png", new Vector3D(74 * (iterator - (mapSize.Width-1)/2f), 
 					(float)Math.Floor(-(mapSize.Height * 37) - (borderSize.Width / 2)), 2), "border");
 				bottomBorder[iterator].Rotation = new Vector3D(0, 0, 90);
 			}
@@ -74,17 +74,17 @@ namespace Space
 			// The 36x36 corner pieces sit one half tile plus half their size past the outermost
 			// straight tile, closing the four corners.
 			vertexBorder[0] = new Surface(borderSize, 1, "gfx/environment/border1.png", new Vector3D((float)Math.Floor(-(mapSize.Width * 37) - (borderSize.Width / 2)), 
-				74 * ((mapSize.Height - 1) - ((mapSize.Height-1)/2)) + 37 + (int)(borderSize.Height / 2), 2), "border");
+				74 * ((mapSize.Height - 1) - ((mapSize.Height-1)/2f)) + 37 + (int)(borderSize.Height / 2), 2), "border");
 
 			vertexBorder[1] = new Surface(borderSize, 1, "gfx/environment/border1.png", new Vector3D((float)Math.Floor(mapSize.Width * 37 + (borderSize.Width / 2)), 
-				74 * ((mapSize.Height - 1) - ((mapSize.Height-1)/2)) + 37 + (int)(borderSize.Height / 2), 2), "border");
+				74 * ((mapSize.Height - 1) - ((mapSize.Height-1)/2f)) + 37 + (int)(borderSize.Height / 2), 2), "border");
 
 			// Down borders
 			vertexBorder[2] = new Surface(borderSize, 1, "gfx/environment/border1.png", new Vector3D((float)Math.Floor(-(mapSize.Width * 37) - (borderSize.Width / 2)), 
-				-(74 * ((mapSize.Height - 1) - ((mapSize.Height-1)/2)))-37 - (int)(borderSize.Height / 2), 2), "border");
+				-(74 * ((mapSize.Height - 1) - ((mapSize.Height-1)/2f)))-37 - (int)(borderSize.Height / 2), 2), "border");
 
 			vertexBorder[3] = new Surface(borderSize, 1, "gfx/environment/border1.png", new Vector3D((float)Math.Floor(mapSize.Width * 37 + (borderSize.Width / 2)), 
-				-(74 * ((mapSize.Height - 1) - ((mapSize.Height-1)/2)))-37 - (int)(borderSize.Height / 2), 2), "border");
+				-(74 * ((mapSize.Height - 1) - ((mapSize.Height-1)/2f)))-37 - (int)(borderSize.Height / 2), 2), "border");
 
 		}
 	}

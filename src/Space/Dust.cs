@@ -78,6 +78,8 @@ namespace Space
 		private Dust[] dust;
 		private float xToY = 0;
 		private int borderAndBuffer = 0;
+		// One generator for all frames: new ones made in the same clock tick repeat each other
+		private Random random = new Random();
 
 		/// <summary>
 		/// Constructor Method - Creates the DustManager, that manages the Dust.
@@ -90,8 +92,6 @@ namespace Space
 			int x = 0;
 			this.borderAndBuffer = borderAndBuffer;
 			ComObj.dustMgr = this;
-
-			Random random = new Random();
 
 			// Aspect ratio widens the horizontal band, e.g. 800x600 with a border of 30 gives x
 			// within about +-40 around the player.
@@ -117,9 +117,6 @@ namespace Space
 		{
 			int x = 0;
 
-			// A new Random each frame seeded from the clock can give identical values in frames
-			// close together.
-			Random random = new Random();
 			for (x = 0; x <= dustCount - 1; x++)
 			{
 				// Dust leaving one edge is moved to the opposite edge at a random place along it,

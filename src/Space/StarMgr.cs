@@ -26,6 +26,9 @@ namespace Space
         // normally it should be: 4:3 or 16:9
         private float xToY;
 
+        // One generator for all frames: new ones made in the same clock tick repeat each other
+        private System.Random rand = new System.Random();
+
         #endregion
 
         #region constructors
@@ -66,7 +69,6 @@ namespace Space
 
             // Random.Next(min, max) excludes max, and it throws if min > max, so the rectangle
             // corners must keep upper-left X < lower-right X and lower-right Y < upper-left Y.
-            System.Random rand = new System.Random();
 
             // first layer
             for (int i = 0; i <= lay1 - 1; i++)
@@ -130,8 +132,6 @@ namespace Space
         {
             // startIndex moves to the first star of each layer after that layer's loop finishes.
             int j, startIndex = 0;
-
-            System.Random rand = new System.Random();
 
             // this for-loop handles the two-dimensional check for all layers
             for (int i = 0; i <= 2; i++)

@@ -104,6 +104,12 @@ namespace Abyss.Tests
                 Assert.Contains("Created stars (lay1=10 lay2=20 lay3=30)", screen);
                 Assert.Contains("Map: Galaxy 0 was not created. Missing tag(s)", screen);
                 Assert.Contains("Created galaxy (size=20x20 position=4,5,6", screen);
+
+                // Even counts of tiles are centred too: a 4 by 4 border reaches its corners.
+                new BorderMgr(new Dimension2D(4, 4));
+                ComObj.gameScene.Visible = true;
+                foreach (Vector3D spot in new[] { new Vector3D(-140, 166, 0), new Vector3D(-166, -140, 0) })
+                    Assert.NotNull(ComObj.device.SceneManager.CollisionManager.GetSceneNodeFromRay(new Line3D(spot, spot + new Vector3D(0, 0, 3)), 1, true));
             }
         }
 
