@@ -11,8 +11,9 @@ namespace Abyss
 {   
     class AbyssGame
     {
-        static bool showMainMenu = false;
-        static int alpha = 255;
+        // Set by the fade timer's thread and read by the main thread
+        static volatile bool showMainMenu = false;
+        static volatile int alpha = 255;
 
         static void Main(string[] args)
         {
@@ -30,9 +31,9 @@ namespace Abyss
                         isDev = true;
                         break;
                     case "-d":
-                        // Reads the next argument; "-d" as the last argument throws, and a
-                        // non-numeric value throws too.
-                        devLvl = Convert.ToInt32(args[i+1]);
+                        // Reads the next argument; without one, or with one that is no number,
+                        // the level stays 0.
+                        if (i + 1 < args.Length) int.TryParse(args[i+1], out devLvl);
                         break;                   
                 }
             }
@@ -349,8 +350,8 @@ namespace Abyss
 
         static private void OnTimerEvent(Object source, ElapsedEventArgs e)
         {
-            // Runs on a timer thread; alpha keeps falling below zero until the timer is disabled.
-            alpha = alpha - 5;
+            // Runs on a timer thread; alpha stops at zero, where the menu is shown.
+            alpha = Math.Max(alpha - 5, 0);
             if (alpha <= 0) showMainMenu = true;
         }
     }
