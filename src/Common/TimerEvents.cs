@@ -10,7 +10,7 @@ namespace Common
     /// </summary>
     internal class TimerEvents : ISynchronizeInvoke
     {
-        private Queue<KeyValuePair<Delegate, object[]>> queued = new Queue<KeyValuePair<Delegate, object[]>>();
+        private Queue<Action> queued = new Queue<Action>();
 
         public bool InvokeRequired
         {
@@ -19,7 +19,7 @@ namespace Common
 
         public IAsyncResult BeginInvoke(Delegate method, object[] args)
         {
-            lock (queued) queued.Enqueue(new KeyValuePair<Delegate, object[]>(method, args));
+            lock (queued) queued.Enqueue(() => method.DynamicInvoke(args));
             return null;
         }
 
@@ -38,14 +38,14 @@ namespace Common
         /// </summary>
         public void RunQueued()
         {
-            KeyValuePair<Delegate, object[]>[] events;
+            Action[] events;
             lock (queued)
             {
                 events = queued.ToArray();
                 queued.Clear();
             }
-            foreach (KeyValuePair<Delegate, object[]> e in events)
-                e.Key.DynamicInvoke(e.Value);
+            foreach (Action timerEvent in events)
+                timerEvent();
         }
     }
 }
