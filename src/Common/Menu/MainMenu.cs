@@ -223,7 +223,7 @@ namespace Common.Menu
 				font0.Draw("INTRODUCTIONS", new Position2D(130, 300), new Color(80, 255, 255, 255));
 				font0.Draw("CREDITS", new Position2D(130, 350), new Color(80, 255, 255, 255));
 				font0.Draw("EXIT", new Position2D(130, 400), new Color(80, 255, 255, 255));
-				font1.Draw("Abyss Game (c) 2008-2009 by WelmeVan - Game Version: 1.0.1 - Irrlicht Engine Version: " + ComObj.device.Version, new Position2D(1, ComObj.device.VideoDriver.ScreenSize.Height - 12), new Color(100, 255, 255, 255));
+				font1.Draw("Abyss Game (c) 2008-2009 by WelmeVan - Game Version: " + ComObj.VERSION + " - Irrlicht Engine Version: " + ComObj.device.Version, new Position2D(1, ComObj.device.VideoDriver.ScreenSize.Height - 12), new Color(100, 255, 255, 255));
 
 				ComObj.device.VideoDriver.Draw2DImage(logo, new Position2D(40, 30), new Color(200, 255, 255, 255), true);
 				ComObj.device.VideoDriver.Draw2DImage(selector, selectorPos, new Color(200, 255, 255, 255), true);
