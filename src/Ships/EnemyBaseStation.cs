@@ -14,7 +14,7 @@ namespace Ships
 			// Fills laserGun slots 0 to 3; the base class must provide an array of at least four
 			// guns.
 			for(int i = 0; i <= 3; i++)
-				laserGun[i] = new Gun("gfx/weapons/laser1.png", new Dimension2Df(0.8f, 2.3f), 2, 0, 4500, 10, 100, 1000);
+				laserGun[i] = new Gun("gfx/weapons/laser1.png", new Dimension2Df(0.8f, 2.3f), ShipMgr.PLAYER_ID, 0, 4500, 10, 100, 1000);
 		}
 
 		public void FireLaser(int index)

@@ -21,11 +21,11 @@ namespace Ships
 			ComObj.playerShip = this;
 
 			// Create the laser-gun, located at both sides of the ship, clear laser-damage through direct fire, so it is useless with missiles
-			laserGun[0] = new Gun("gfx/weapons/laser0.png", new Dimension2Df(0.8f, 2.3f), 4, 0, 2000, 10, 150, 400d);
+			laserGun[0] = new Gun("gfx/weapons/laser0.png", new Dimension2Df(0.8f, 2.3f), ShipMgr.ENEMY_ID, 0, 2000, 10, 150, 400d);
 
 			// Create the missile-gun, its diamond-shape make it able to clear for the laser-gun
 			for(int i=0; i<=1; i++)
-				missileGun[i] = new Gun("gfx/weapons/missile0.png", new Dimension2Df(1.5f, 7.2f), 4, 1, 2800, 100, 150, 1000d);
+				missileGun[i] = new Gun("gfx/weapons/missile0.png", new Dimension2Df(1.5f, 7.2f), ShipMgr.ENEMY_ID, 1, 2800, 100, 150, 1000d);
 		}
 
 
@@ -137,9 +137,9 @@ namespace Ships
 						this.HealthPoints = 0;
 					}
 
-					// Collision id 4 is ENEMY_ID; damage is exchanged on every frame the overlap
-					// lasts, and once per test point that hits.
-					tempNode = ComObj.device.SceneManager.CollisionManager.GetSceneNodeFromRay(leftRay, 4, true);
+					// Damage is exchanged on every frame the overlap lasts, and once per test point
+					// that hits.
+					tempNode = ComObj.device.SceneManager.CollisionManager.GetSceneNodeFromRay(leftRay, ShipMgr.ENEMY_ID, true);
 					if(tempNode != null)
 					{
 						ComObj.debugger.PrintDebugMsg("Playership colliedes with a enemy", 2);
@@ -189,12 +189,12 @@ namespace Ships
 	internal class ShipMgr
 	{
 		// ID for the collison-purpose with the laser and the missile-gun
-		private const int PLAYER_ID = 2;
+		internal const int PLAYER_ID = 2;
 		/// <summary>
-		/// These ids are the collision ids used in ray picks: Gun cases 2 and 4 and the enemy test
-		/// in PlayerShip.Update depend on them.
+		/// These ids are the collision ids used in ray picks, by Gun and by the enemy test in
+		/// PlayerShip.Update.
 		/// </summary>
-		private const int ENEMY_ID = 4;
+		internal const int ENEMY_ID = 4;
 		
 		// Current saved ships
 		private System.Collections.ArrayList ships;

@@ -294,11 +294,10 @@ namespace Ships
 					// Proceed with collision-detection with the playership, the enemies or other targets...
 					else
 					{
-						// collisionID decides who is hit: 2 damages the player, 4 looks up the
-						// ship that was hit.
+						// collisionID decides who is hit
 						switch(collisionID)
 						{
-							case 2:
+							case ShipMgr.PLAYER_ID:
 								tempNode = ComObj.device.SceneManager.CollisionManager.GetSceneNodeFromRay(projectileRay, collisionID, true);
 								if(tempNode != null)
 								{
@@ -307,7 +306,7 @@ namespace Ships
 								}
 								break;
 
-							case 4:
+							case ShipMgr.ENEMY_ID:
 								tempNode = ComObj.device.SceneManager.CollisionManager.GetSceneNodeFromRay(projectileRay, collisionID, true);
 								if(tempNode != null)
 								{
