@@ -60,7 +60,7 @@ namespace Ships
 			speed = 0;
 
 			// The explosion object is not kept; its own timer keeps it running and removes it.
-			BaseExplosion ShipExplosion = new BaseExplosion(nSurface.Position);
+			BaseExplosion baseExpl = new BaseExplosion(nSurface.Position);
 			ComObj.powerUpMgr.AutoCreatePowerUp(Position);
 			nSurface.Visible = false;
 

@@ -328,7 +328,7 @@ namespace Ships
 						{
 							// Player-laser
 							case(0):
-								LaserExplosion drop = new LaserExplosion(entry.Position);
+								LaserExplosion laserExpl = new LaserExplosion(entry.Position);
 								break;
 								
 							// Player-missiles
