@@ -127,7 +127,7 @@ namespace Abyss
 
                         if (configRoot != null)
                         {
-                            if (configRoot.InnerText.ToString() == "True") windowMode = true;
+                            if (configRoot.InnerText == "True") windowMode = true;
                         }
 
                         // resolution
@@ -151,7 +151,7 @@ namespace Abyss
                         if (configRoot != null)
                         {
                             // An unknown driver number keeps Direct3D 9.
-                            switch (configRoot.InnerText.ToString())
+                            switch (configRoot.InnerText)
                             {
                                 case "0":
                                     driverType = DriverType.DIRECT3D9;
@@ -187,7 +187,7 @@ namespace Abyss
                         if (configRoot != null)
                         {
                             // music and effects are read here but not passed to the device.
-                            if (configRoot.InnerText.ToString() == "True") music = true;
+                            if (configRoot.InnerText == "True") music = true;
                         }
 
                         // effects
@@ -196,7 +196,7 @@ namespace Abyss
 
                         if (configRoot != null)
                         {
-                            if (configRoot.InnerText.ToString() == "True") effects = true;
+                            if (configRoot.InnerText == "True") effects = true;
                         }
                     }
                 }

@@ -174,7 +174,7 @@ namespace Space
 
                     // Sized for every child node, including galaxies that are later skipped for
                     // missing tags.
-                    GalaxyMgr galaxyMgr = new GalaxyMgr(Convert.ToInt32(xmlMapRoot.ChildNodes.Count));
+                    GalaxyMgr galaxyMgr = new GalaxyMgr(xmlMapRoot.ChildNodes.Count);
 
                     for (int i = 0; i <= xmlMapRoot.ChildNodes.Count - 1; i++)
                     {

@@ -58,7 +58,7 @@ namespace Common.PowerUps
                         {
                             // The row index is cast to the type, so the rows of chances must
                             // follow the PowerUpType order.
-                            CreatePowerUp(powerUpPos, (PowerUpType)(byte)(i));
+                            CreatePowerUp(powerUpPos, (PowerUpType)i);
                         }
                     }
                 }
