@@ -109,8 +109,8 @@ namespace Ships
 				// Collisions
 				int iterator = -1;
 				// Vectors holding the positions for border-scans (left-right)
-				Vector2D leftPos, rightPos;
-				Line3D leftRay, rightRay;
+				Vector2D leftPos;
+				Line3D leftRay;
 				SceneNode tempNode;
 				Ship tempShip;
 
@@ -283,8 +283,7 @@ namespace Ships
 		{
 			if(playerShips.Count > 0)
 			{
-				PlayerShip temp = (PlayerShip)playerShips[index];
-				return temp;
+				return (PlayerShip)playerShips[index];
 			}
 			else
 				return null;
