@@ -108,9 +108,9 @@ namespace Ships
 			if(isAlive){
 				// Collisions
 				int iterator = -1;
-				// Vectors holding the positions for border-scans (left-right)
-				Vector2D leftPos;
-				Line3D leftRay;
+				// Vectors holding the positions for border-scans (tail, then nose)
+				Vector2D scanPos;
+				Line3D scanRay;
 				SceneNode tempNode;
 				Ship tempShip;
 
@@ -120,16 +120,16 @@ namespace Ships
 				{
 					// Calculate position of both tracks of playership and a ray from behind the ship via the Ship, to check, if the
 					// ship crashes into a border (Level-range) or a baseStation (enemyship)
-					leftPos = new Vector2D(this.Position.X, this.Position.Y);
-					// Define the left-side, this is rotation-independent
-					leftPos += new Vector2D((float)Math.Cos(AbyssMath.DegToRad(this.Rotation.Z+90)) * (iterator*
+					scanPos = new Vector2D(this.Position.X, this.Position.Y);
+					// Define the tail or the nose, along the ship's rotation
+					scanPos += new Vector2D((float)Math.Cos(AbyssMath.DegToRad(this.Rotation.Z+90)) * (iterator*
 						(this.nSurface.Scale.Y/2)), (float)Math.Sin(AbyssMath.DegToRad(this.Rotation.Z+90)) * (iterator * (this.nSurface.Scale.Y/2)));
 					// A short ray along Z from -1 to 2 through the test point, crossing the z=0
 					// ship plane and the z=2 border plane.
-					leftRay = new Line3D(new Vector3D(leftPos.X, leftPos.Y, -1), new Vector3D(leftPos.X, leftPos.Y, 2));
+					scanRay = new Line3D(new Vector3D(scanPos.X, scanPos.Y, -1), new Vector3D(scanPos.X, scanPos.Y, 2));
 
 					// Detect a collision
-					tempNode = ComObj.device.SceneManager.CollisionManager.GetSceneNodeFromRay(leftRay, 1, true);
+					tempNode = ComObj.device.SceneManager.CollisionManager.GetSceneNodeFromRay(scanRay, 1, true);
 					// Collision id 1 marks border surfaces; touching one sets HealthPoints to 0.
 					if(tempNode != null)
 					{
@@ -139,7 +139,7 @@ namespace Ships
 
 					// Damage is exchanged on every frame the overlap lasts, and once per test point
 					// that hits.
-					tempNode = ComObj.device.SceneManager.CollisionManager.GetSceneNodeFromRay(leftRay, ShipMgr.ENEMY_ID, true);
+					tempNode = ComObj.device.SceneManager.CollisionManager.GetSceneNodeFromRay(scanRay, ShipMgr.ENEMY_ID, true);
 					if(tempNode != null)
 					{
 						ComObj.debugger.PrintDebugMsg("Playership colliedes with a enemy", 2);
