@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Abyss.Tests
 {
-    /// <summary>The jobs of the menu and the levels, played through typed keys and frames.</summary>
+    /// <summary>The menu and the levels, played through typed keys and frames.</summary>
     public class GameTests
     {
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Abyss.Tests
 {
-    /// <summary>The rules that the jobs rest on.</summary>
+    /// <summary>The rules that the play rests on.</summary>
     public class RulesTests
     {
         [Fact]
